@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using com.ethereal.util.ethTimer;
 using com.ethereal.display.components;
-using com.ethereal.display.transitions;
 using com.ethereal.util.EthUtils;
 using com.ethereal.display.screen;
 using com.ethereal.audio.ethAudio;
@@ -10,7 +9,6 @@ using com.ethereal.analytics;
 using com.ethereal.ethAdSystem;
 using System.Collections.Generic;
 using com.ethereal.social;
-using com.ethereal.display.components.animatedComp;
 
 public class GameController : EthGUIScreen {
 

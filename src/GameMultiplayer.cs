@@ -1,6 +1,7 @@
 using UnityEngine;
 using com.ethereal.display.components;
 using com.ethereal.util;
+using EthUtils = com.ethereal.util.EthUtils;
 using com.ethereal.ethAdSystem;
 using com.ethereal.analytics;
 using com.ethereal.util.ethTimer;

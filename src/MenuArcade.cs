@@ -5,6 +5,7 @@ using com.ethereal.ethAdSystem;
 using com.ethereal.analytics;
 using com.ethereal.display.components;
 using com.ethereal.util;
+using EthUtils = com.ethereal.util.EthUtils;
 
 
 

@@ -22,8 +22,8 @@ public class Settings : IGui {
 		gui.AddLabel("SFX", 143, 132, "w:70,fontColor:1_1_1,fontSize:24,font:Fonts/badankadonk,align:MiddleLeft,decorateColor:0.3_0.3_0.3");
 		gui.AddLabel("MUSIC", 143, 267, "w:70,fontColor:1_1_1,fontSize:24,font:Fonts/badankadonk,align:MiddleLeft,decorateColor:0.3_0.3_0.3");
 
-        float prefrencesMusic = GameData.getInstance().getMusic();
-        float prefrencesEffects = GameData.getInstance().getEffects();
+        float prefrencesMusic = GameData.getInstance().getEffects();
+        float prefrencesEffects = GameData.getInstance().getMusic();
 
         progresMusic = gui.AddProgressBar("progressMusic", 135, 164, "w:333,h:53,img:Screens/Settings/bar");
         progresEffects = gui.AddProgressBar("progressEffects", 135, 299, "w:333,h:53,img:Screens/Settings/bar");
@@ -57,8 +57,8 @@ public class Settings : IGui {
     }
 
     public void clicBtn(string txt) {
-        GameData.getInstance().setMusic(sliderMusic.getValue());
-        GameData.getInstance().setEffects(sliderEffects.getValue());
+        GameData.getInstance().setMusic(sliderEffects.getValue());
+        GameData.getInstance().setEffects(sliderMusic.getValue());
         Util.gotoInteface(null, new Main(), gui, "TopDown");
     }
     

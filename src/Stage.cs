@@ -2,7 +2,6 @@ using com.ethereal.display.components;
 using com.ethereal.util;
 using com.ethereal.analytics;
 using com.ethereal.audio.ethAudio;
-using com.ethereal.facebook;
 
 public class Stage : IGui
 {
