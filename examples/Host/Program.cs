@@ -37,7 +37,7 @@ public static class Scene {
 		new GameObject("SpawnPoint").transform.position = new Vector3(CENTER_X, top, CENTER_Z);
 
 		GameObject fall = new GameObject("TriggerFall");
-		fall.transform.position = new Vector3(CENTER_X, top - 6f, CENTER_Z);
+		fall.transform.position = new Vector3(CENTER_X, top - 4f, CENTER_Z);
 		BoxCollider fallBox = fall.AddComponent<BoxCollider>();
 		fallBox.size = new Vector3(200f, 1f, 200f);
 		fallBox.isTrigger = true;
@@ -82,7 +82,8 @@ public static class Scene {
 	public static string show() {
 		System.Text.StringBuilder screen = new System.Text.StringBuilder();
 		foreach (string[] c in GameController.instance.gui.listVisible()) {
-			screen.AppendLine(c[0] + " " + c[1] + (string.IsNullOrEmpty(c[2]) || c[2] == c[1] ? "" : ": " + c[2]));
+			string text = string.IsNullOrEmpty(c[2]) || c[2] == c[1] ? "" : c[2];
+			screen.AppendLine(c[0] + " " + c[1] + (c[1] != "" && text != "" ? ": " : "") + text);
 		}
 		foreach (Character c in UnityEngine.Object.FindObjectsOfType(typeof(Character)) as Character[]) {
 			Vector3 p = c.transform.position;

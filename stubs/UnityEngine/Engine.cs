@@ -15,8 +15,12 @@ namespace UnityEngine {
 		static int frame;
 		const float STEP = 0.02f;
 
+		// Host hook: how many exceptions the scripts raised since the last reset.
+		public static int scriptErrors { get; internal set; }
+
 		// Host hook: an empty scene, no input, a 960 x 640 Android screen, Quit not called.
 		public static void reset() {
+			scriptErrors = 0;
 			foreach (GameObject go in scene) {
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;
@@ -220,6 +224,7 @@ namespace UnityEngine {
 
 		// As Unity does, an exception in a script is logged and the frame goes on.
 		internal static void report(Exception e, Component c, string where) {
+			Engine.scriptErrors++;
 			Console.Error.WriteLine("Exception in " + c.GetType().Name + "." + where + " (" + c.name + "): " + e);
 		}
 	}
