@@ -82,7 +82,7 @@ public static class Scene {
 	public static string show() {
 		System.Text.StringBuilder screen = new System.Text.StringBuilder();
 		foreach (string[] c in GameController.instance.gui.listVisible()) {
-			string text = string.IsNullOrEmpty(c[2]) || c[2] == c[1] ? "" : c[2];
+			string text = string.IsNullOrEmpty(c[2]) || c[2] == c[1] ? "" : c[2].Replace("\n", " ");
 			screen.AppendLine(c[0] + " " + c[1] + (c[1] != "" && text != "" ? ": " : "") + text);
 		}
 		foreach (Character c in UnityEngine.Object.FindObjectsOfType(typeof(Character)) as Character[]) {

@@ -249,13 +249,3 @@ namespace com.ethereal.display.components {
 		}
 	}
 }
-
-namespace com.ethereal.display.components.animatedComp {
-	// Named by a script's using directive; nothing from it is used.
-	internal static class Placeholder {}
-}
-
-namespace com.ethereal.display.transitions {
-	// Named by a script's using directive; nothing from it is used.
-	internal static class Placeholder {}
-}

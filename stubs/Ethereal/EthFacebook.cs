@@ -16,8 +16,3 @@ namespace com.ethereal.social {
 		}
 	}
 }
-
-namespace com.ethereal.facebook {
-	// Named by a script's using directive; nothing from it is used.
-	internal static class Placeholder {}
-}
