@@ -320,7 +320,7 @@ public class GameMultiplayer : IGame {
 			break;
 			case "ok":
 				destroy();
-				GameController.instance.returnFromGame(false,1);
+				GameController.instance.returnFromGame(true,1);
 			break;
 			
 		}

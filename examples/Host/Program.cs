@@ -83,7 +83,7 @@ public static class Scene {
 		System.Text.StringBuilder screen = new System.Text.StringBuilder();
 		foreach (string[] c in GameController.instance.gui.listVisible()) {
 			string text = string.IsNullOrEmpty(c[2]) || c[2] == c[1] ? "" : c[2].Replace("\n", " ");
-			screen.AppendLine(c[0] + " " + c[1] + (c[1] != "" && text != "" ? ": " : "") + text);
+			screen.AppendLine(c[0] + " " + c[1].Replace("\n", " ") + (c[1] != "" && text != "" ? ": " : "") + text);
 		}
 		foreach (Character c in UnityEngine.Object.FindObjectsOfType(typeof(Character)) as Character[]) {
 			Vector3 p = c.transform.position;

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using com.ethereal.display.screen;
 
 namespace com.ethereal.display.components {
 
@@ -65,19 +66,23 @@ namespace com.ethereal.display.components {
 		}
 
 		// Host hook: taps the topmost visible button, toggle button or dialog button of that name.
+		// The tap is handled at the next GUI step (EthGUIScreen.OnGUI), inside a frame, as in Unity.
 		public bool press(string name) {
 			EthComponent.Entry e = topmost(name, x => x.tap != null);
 			if (e == null) return false;
-			e.tap();
+			EthGUIScreen.atGUI(e.tap);
 			return true;
 		}
 
-		// Host hook: the topmost visible slider of that name gets the value and calls its function.
+		// Host hook: the topmost visible slider of that name gets the value and calls its function,
+		// at the next GUI step too.
 		public bool slide(string name, float value) {
 			EthComponent.Entry e = topmost(name, x => x.slider != null);
 			if (e == null) return false;
-			e.slider.value = value;
-			if (e.slider.function != null) e.slider.function(name, value);
+			EthGUIScreen.atGUI(() => {
+				e.slider.value = value;
+				if (e.slider.function != null) e.slider.function(name, value);
+			});
 			return true;
 		}
 
@@ -169,12 +174,13 @@ namespace com.ethereal.display.components {
 				return () => {
 					if (group != null) group.pressed(this);
 					else selected = !selected;
-					if (function != null) function(name);
+					if (selected && function != null) function(name); // a press that only unselects calls nothing
 				};
 			}
 		}
 	}
 
+	// A group that cannot unselect holds a selection: its first toggle whenever none is selected.
 	public class EthToggleButtonGroup {
 		private readonly List<EthToggleButton> toggles = new List<EthToggleButton>();
 		private bool canUnselect = true;
@@ -184,10 +190,18 @@ namespace com.ethereal.display.components {
 		public void addToggleButton(EthToggleButton toggle) {
 			toggles.Add(toggle);
 			toggle.group = this;
+			hold();
 		}
-		public void setCanUnselect(bool canUnselect) { this.canUnselect = canUnselect; }
+		public void setCanUnselect(bool canUnselect) {
+			this.canUnselect = canUnselect;
+			hold();
+		}
 		public void selectToggle(int index) {
 			for (int i = 0; i < toggles.Count; i++) toggles[i].selected = i == index;
+			hold();
+		}
+		private void hold() {
+			if (!canUnselect && toggles.Count > 0 && getSelectedIndex() < 0) toggles[0].selected = true;
 		}
 		public int getSelectedIndex() { return toggles.FindIndex(t => t.selected); }
 

@@ -1,6 +1,7 @@
 // Replacement for the studio's Ethereal library (com.ethereal.display.screen): the MonoBehaviour that
 // owns the root GUI manager and fits the design size to the screen. Draws nothing.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using com.ethereal.display.components;
 
@@ -18,7 +19,18 @@ namespace com.ethereal.display.screen {
 
 		public void setOffsetComponents(Vector2 offset) {} // looks: nothing is drawn
 
-		public virtual void OnGUI() { EthOnGUI(); }
+		private static readonly List<Action> pressed = new List<Action>();
+		internal static void atGUI(Action press) { pressed.Add(press); }
+
+		// The host's presses are handled here first; an exception they raise is the script's, like OnGUI's own.
+		public virtual void OnGUI() {
+			while (pressed.Count > 0) {
+				Action press = pressed[0];
+				pressed.RemoveAt(0);
+				press();
+			}
+			EthOnGUI();
+		}
 		protected virtual void Update() {}
 		protected virtual void EthOnGUI() {}
 	}

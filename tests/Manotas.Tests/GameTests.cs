@@ -169,6 +169,21 @@ public class GameTests : GameTest {
 	}
 
 	[Fact]
+	public void quittingEndsTheGameBeforeTheMenuCharacterMeetsACoinLeftOnItsSpot() {
+		start(PLAYED);
+		tap("Play");
+		Play.place(Play.player(1), 0, 0);
+		GameObject coin = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Coin"));
+		coin.transform.position = new Vector3(-2.12f, GameController.posYUser, -8.95f);
+		Scene.key(KeyCode.Escape);
+		tap("quit");
+		tap("ok");
+		Scene.wait(0.1f);
+		Assert.Equal(0, GameData.getInstance().getMoney());
+		Assert.False(coin);
+	}
+
+	[Fact]
 	public void hordeLevelsGrowTillTheUserFallsThenRestartOrMenu() {
 		start(PLAYED);
 		tap("Play");
@@ -322,6 +337,46 @@ public class GameTests : GameTest {
 		Play.hold(Play.USER3, 0.5f);
 		Assert.True(Vector3.Distance(before, Play.player(3).transform.position) > 0.5f);
 		Assert.Equal(other, Play.player(4).transform.position);
+	}
+
+	[Fact]
+	public void multiplayerPreselectsEachSeatsFirstPetAndTheFirstMode() {
+		start();
+		tap("Multiplayer");
+		tap("2Player");
+		tap("3Player");
+		Assert.Contains(screen(), c => c[0] == "Toggle" && c[1] == "12" && c[2] == "selected");
+		Assert.Contains(screen(), c => c[0] == "Toggle" && c[1] == "13" && c[2] == "selected");
+		tap("start");
+		Assert.Equal("selected", text("1Type"));
+		tap("start");
+		tap("Back");
+		Assert.Equal("selected", text("1Type"));
+		tap("start");
+		tap("stage0");
+		Assert.Equal(new[] { -1, 0, 0, -1 }, GameController.playersSelected);
+		Assert.Equal(GameController.MULTIPLAYER_FIRST_POINTS, GameController.multiplayerType);
+		Assert.Equal("3", text("3"));
+	}
+
+	[Fact]
+	public void quittingAMultiplayerGameReturnsToItsStageScreenWhereTheStageStartsItAgain() {
+		multiplayer("1Type", "2Player", "3Player");
+		tap("Back");
+		tap("quit");
+		tap("ok");
+		Assert.True(shows("stage0"));
+		Play.hold(new Vector2(700, 500), 0.1f);
+		Scene.wait(0.5f);
+		Assert.Empty(Play.pets());
+		Assert.True(shows("stage0"));
+		// still selected: the first tap unselects it and starts nothing
+		tap("stage0");
+		Assert.True(shows("stage0"));
+		tap("stage0");
+		Assert.Equal("3", text("3"));
+		Assert.NotNull(find("User3"));
+		Assert.NotNull(find("User4"));
 	}
 
 	[Fact]
