@@ -44,7 +44,7 @@ public class Blast : MonoBehaviour, IPower {
 
 	private bool decideIfAttack(){
 
-		if(countExploded>0){
+		if(countExploded>0 && lastTimeExploded >= timeToReact){
 			bot.removePower<Blast>(this);
 			return false;
 		}
@@ -95,6 +95,7 @@ public class Blast : MonoBehaviour, IPower {
 
 	private void explode(){
 		countExploded++;
+		isExploding = true;
 
 		//create explosion
 		Vector3 center = transform.position;

@@ -425,6 +425,7 @@ public class Character : MonoBehaviour {
 		}
 
 		powers = new List<IPower>();
+		currentPower = null;
 	}
 
 	public void removePower<T>(MonoBehaviour power, bool removeOthers=false){

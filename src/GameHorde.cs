@@ -12,6 +12,7 @@ public class GameHorde : IGame {
 
 	
 	private int currentBots;
+	private int botsSpawned;
 	private int currentLevel;
 
 
@@ -185,8 +186,9 @@ public class GameHorde : IGame {
 			}
 		}
 
-		currentBots = 0;
-		new EthTimer(timeSpawn,createBot);
+		currentBots = botsToCreate.Count;
+		botsSpawned = 0;
+		new EthTimer(timeSpawn,createBot,botsToCreate);
 
 		new EthTimer(2000,hideLabelLevel);
 
@@ -197,14 +199,15 @@ public class GameHorde : IGame {
 	}
 
 	private void createBot(object obj) {
-		int bot = GameData.getInstance().getStageSelected() * 4 + (int)botsToCreate[currentBots];
+		if(obj != botsToCreate) return;
+		int bot = GameData.getInstance().getStageSelected() * 4 + (int)botsToCreate[botsSpawned];
 		Bot.createBot(bot);
 
-		currentBots ++;
+		botsSpawned ++;
 
-		if(currentBots<botsToCreate.Count)
+		if(botsSpawned<botsToCreate.Count)
 		{
-			new EthTimer(timeSpawn,createBot);
+			new EthTimer(timeSpawn,createBot,obj);
 		}
 
 	}
@@ -348,6 +351,7 @@ public class GameHorde : IGame {
 
 		PowerUpManager.instance.stopManager();
 		destroyOtherObjects();
+		botsToCreate = null;
 
 		guiPause.removeAllComponents();
 		guiGameOver.removeAllComponents();

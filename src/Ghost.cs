@@ -34,7 +34,7 @@ public class Ghost : MonoBehaviour, IPower {
 	{
 		hasControl = true;
 
-		Animator anim = botScript.getAnim();
+		Animator anim = bot.getAnim();
 		anim.Play("prePower");
 		
 		gameObject.rigidbody.useGravity = false;
@@ -49,7 +49,7 @@ public class Ghost : MonoBehaviour, IPower {
 		timeToActivate = 0.0f;
 		timeInPower = 0.0f;
 
-		Animator anim = botScript.getAnim();
+		Animator anim = bot.getAnim();
 		anim.Play("spin");
 
 		gameObject.collider.isTrigger = false;

@@ -48,7 +48,7 @@ public class Mine : MonoBehaviour {
 
         // colocar efecto de explosion
         GameObject go = (GameObject)Instantiate(Resources.Load("Game/Powers/Explosion"));
-		go.transform.position = pos;
+		go.transform.position = this.transform.position;
         EthAudio.getInstance(null).playEffect("Audio/fx/blast");
 
         UnityEngine.Object.Destroy(this.gameObject);

@@ -63,17 +63,17 @@ public class Pets : IGui
 			info.AddLabel("Strength", 462f, 116f, "w:30,fontColor:1_1_1,fontSize:8,font:Fonts/badankadonk,align:MiddleRight,decorateColor:0.4_0.4_0.4");
     		info.AddProgressBar("time",  495, 104, "w:123,h:22,img:Screens/Pets/progressBar,value:0,max:100")
     				.setValue(Constants.STRENGTH_PETS[pet]);
-			gui.AddTexture("over1", 491, 101, "img:Screens/Pets/Bar_Medida");
+			info.AddTexture("over1", 491, 101, "img:Screens/Pets/Bar_Medida");
 			
     		info.AddLabel("Resistance", 482f, 144f, "w:30,fontColor:1_1_1,fontSize:8,font:Fonts/badankadonk,align:MiddleRight,decorateColor:0.4_0.4_0.4");
     		info.AddProgressBar("time",  518, 132, "w:123,h:22,img:Screens/Pets/progressBar,value:0,max:100")
     				.setValue(Constants.RESISTANCE_PETS[pet]);
-			gui.AddTexture("over2", 514, 129, "img:Screens/Pets/Bar_Medida");
+			info.AddTexture("over2", 514, 129, "img:Screens/Pets/Bar_Medida");
 			
 			info.AddLabel("Speed", 468f, 174f, "w:30,fontColor:1_1_1,fontSize:8,font:Fonts/badankadonk,align:MiddleRight,decorateColor:0.4_0.4_0.4");
     		info.AddProgressBar("time",  501, 162, "w:123,h:22,img:Screens/Pets/progressBar,value:0,max:100")
     				.setValue(Constants.SPEED_PETS[pet]);
-			gui.AddTexture("over3", 497, 159, "img:Screens/Pets/Bar_Medida");
+			info.AddTexture("over3", 497, 159, "img:Screens/Pets/Bar_Medida");
 			
 			info.AddLabel("DescPet", 359, 252, "w:290,fontColor:1_1_1,fontSize:16,font:Fonts/DKPardesi,align:UpperLeft,wrap:true,decorateColor:0.4_0.4_0.4")
 														.setText(petTexts[pet]);

@@ -487,5 +487,14 @@ public class GameTests : GameTest {
 		Assert.Equal("IncreaseSize", powerUp.power);
 		Scene.wait(0.5f);
 		Assert.Equal(GameController.initScale * 1.5f, Play.player(3).transform.localScale.x, 3);
+
+		// A ghost power taken by a player (not a pet) makes it a ghost
+		Assert.True(Play.waitUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(PowerUp)).Length > 0, 11));
+		powerUp = (UnityEngine.Object.FindObjectsOfType(typeof(PowerUp)) as PowerUp[])[0];
+		powerUp.power = "Ghost";
+		Play.place(Play.player(4), 4, -4);
+		Play.walkInto(powerUp.gameObject, 3, Play.USER3);
+		Assert.True(Play.waitUntil(() => Play.player(3).collider.isTrigger, 0.5f));
+		Assert.Equal(0.5f, Play.player(3).renderer.material.color.a);
 	}
 }
