@@ -419,7 +419,7 @@ public class Bot : Character {
 		bot.probAttack = Constants.PETS_PROB_ATTACK[botNumber - 1];
 		bot.minTimeAttack = Constants.PETS_MIN_TIME_ATTACK[botNumber - 1];
 		bot.probLeaveCoins = Constants.PETS_PROB_LEAVE_COINS[botNumber - 1];
-		bot.minCoins = GameController.type == 3 ? 1 : Constants.PETS_MIN_COINS[botNumber - 1];
+		bot.minCoins = GameController.type == GameController.TYPE_TUTORIAL ? 1 : Constants.PETS_MIN_COINS[botNumber - 1];
 
 		// Set the number
 		bot.number = botNumber;

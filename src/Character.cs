@@ -206,7 +206,7 @@ public class Character : MonoBehaviour {
 				else if(!isBot() && !forceByExplosion && !hasStopped){//Character is not controlled by player and not moves
 					hasStopped = true;
 
-					if(GameController.type != 2){
+					if(GameController.type != GameController.TYPE_MULTIPLAYER){
 						rigidbody.velocity = rigidbody.velocity / (1F + (0.75F*(GameData.getInstance().getNumBootEquipped()-1)));
 					}
 						
@@ -661,7 +661,7 @@ public class Character : MonoBehaviour {
 		pos.x = transform.position.x;
 		pos.z = transform.position.z;
 		indicatorPrefab.transform.position = pos;
-		if(GameController.type == 2){//Multiplayer
+		if(GameController.type == GameController.TYPE_MULTIPLAYER){//Multiplayer
 			int iterGame = EthUtils.Eth.toInt(gameObject.name.Substring(4));
 
 			indicatorPrefab.renderer.material.mainTexture =(Texture2D)Resources.Load("Screens/Multiplayer/Hud/0"+(iterGame-1));

@@ -10,7 +10,7 @@ public class Coin : MonoBehaviour {
 
 	protected void Start() {
 		lastTime = 0;
-        if (GameController.type == 3 && this.arrowPrefab == null) {
+        if (GameController.type == GameController.TYPE_TUTORIAL && this.arrowPrefab == null) {
             this.arrowPrefab = (GameObject)Instantiate(Resources.Load("Flecha"));
 
             Vector3 pos = this.transform.position;
@@ -39,7 +39,7 @@ public class Coin : MonoBehaviour {
         
 		this.transform.Rotate(Vector3.left * Time.deltaTime * 100f);
 
-        if (GameController.type != 3) {
+        if (GameController.type != GameController.TYPE_TUTORIAL) {
             this.lastTime += Time.deltaTime;
             if (this.lastTime > 30f) {
                 UnityEngine.Object.Destroy(this.gameObject);

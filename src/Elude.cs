@@ -25,7 +25,7 @@ public class Elude : MonoBehaviour, IPower {
 		if(tookControl){
 			float angle = Vector3.Angle(transform.forward,bot.getTarget().forward);
 			if(angle > 70 && angle < 120){
-				botScript.setState(2);
+				botScript.setState(Bot.WILL_STOP_FIXED);
 				botScript.setStopLimit(2);
 				bot.setSpin(false);
 				tookControl = false;

@@ -17,7 +17,7 @@ public class FollowTarget : MonoBehaviour, IPower {
 
 	public bool takeActionAttacking (){
 
-		if( botScript.getState() == 0 && !botScript.isAimingUser() )
+		if( botScript.getState() == Bot.WILL_ATTACK && !botScript.isAimingUser() )
 		{
 			float angle = Util.SignedAngle(transform, bot.getTarget() );
 			

@@ -96,13 +96,13 @@ public class GameMultiplayer : IGame {
 		
 		switch(GameController.multiplayerType)
 		{
-			case 0:
+			case GameController.MULTIPLAYER_FIRST_POINTS:
 			mode = new MultiplayerFirstPoints(this);
 			break;
-			case 1:
+			case GameController.MULTIPLAYER_LAST_MAN:
 			mode = new MultiplayerLastMan(this);
 			break;
-			case 2:
+			case GameController.MULTIPLAYER_POINTS_1MINUTE:
 			mode = new MultiplayerMorePoints(this);
 			break;
 		}
@@ -256,7 +256,7 @@ public class GameMultiplayer : IGame {
 		switch(numUser)
 		{
 			case 0:
-				return new Rect(mitWidth+midHeight,640-heightPlayer,mitWidth,heightPlayer);
+				return new Rect(mitWidth+midHeight,Character.SCREEN_HEIGHT-heightPlayer,mitWidth,heightPlayer);
 			case 1:
 				return new Rect(0,0,mitWidth-midHeight,heightPlayer);
 			case 2:
@@ -270,7 +270,7 @@ public class GameMultiplayer : IGame {
 
 	private Vector2 convertToCoords(float x, float y)
 	{
-		return new Vector2(960*x/Screen.width,640*y/Screen.height);
+		return new Vector2(Character.SCREEN_WIDTH*x/Screen.width,Character.SCREEN_HEIGHT*y/Screen.height);
 	}
 
 	public Rect[] getRectPlayers()

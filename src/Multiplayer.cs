@@ -76,7 +76,7 @@ public class Multiplayer : IGui
 					count++;
 			
 			if( count >= 2 ) {
-				GameController.type = 2;
+				GameController.type = GameController.TYPE_MULTIPLAYER;
 				GameController.numUsers = count;
 				GameController.activeUsers = activeUsers;
 				GameController.playersSelected = playersSelected;

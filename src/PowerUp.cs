@@ -24,7 +24,7 @@ public class PowerUp : MonoBehaviour {
 
 			UnityEngine.Object.Destroy(this.gameObject);
 
-            if (GameController.type == 3) {
+            if (GameController.type == GameController.TYPE_TUTORIAL) {
                 GameTutorial game = (GameTutorial) GameController.instance.getCurrentGame();
                 game.powerUpTaken();
             }
@@ -37,7 +37,7 @@ public class PowerUp : MonoBehaviour {
 
 		this.transform.Rotate(Vector3.down * Time.deltaTime * 100f);
 
-        if (GameController.type != 3) {
+        if (GameController.type != GameController.TYPE_TUTORIAL) {
 
             this.timeToDestroy += Time.deltaTime;
 

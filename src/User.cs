@@ -39,7 +39,7 @@ public class User : Character {
 
 		GUI.matrix = guiMatrix;
 		
-		if( GameController.type != 2 )
+		if( GameController.type != GameController.TYPE_MULTIPLAYER )
 		{
 
 			bool isStand = true;
