@@ -254,7 +254,7 @@ public class Bot : Character {
 		UnityEngine.Vector3 posLookingAhead = gameObject.transform.position + this.transform.forward * (stopLimit + this.getSpeed());
 
 		// Test if the character will be above the ground
-		bool CollisionWhenForward = Physics.CheckCapsule(posLookingAhead, posLookingAhead + new Vector3(0,-20,0), this.getRadiusCharacter(), (int) whatIsGround);
+		bool CollisionWhenForward = Physics.CheckCapsule(posLookingAhead, posLookingAhead + new Vector3(0,-20,0), this.getRadiusCharacter(), whatIsGround);
 
 		// Return if should stop
 		return !CollisionWhenForward;
@@ -339,7 +339,7 @@ public class Bot : Character {
 		UnityEngine.Vector3 posFouward = transform.TransformDirection(Vector3.down);
 
 		// Loop to adjust leave the corn in the closest position
-		while(!Physics.Raycast(posClosestToFence, posFouward, 20f, (int) whatIsGround)) {
+		while(!Physics.Raycast(posClosestToFence, posFouward, 20f, whatIsGround)) {
 
 			// Sum a speed weight
 			speed += UnityEngine.Random.Range(0.5f, 1f);

@@ -24,9 +24,7 @@ public class Coin : MonoBehaviour {
 	}
 
 	protected void OnTriggerEnter(Collider other) {
-		bool enter = other.gameObject.GetComponent("User") != null;
-		
-		if (enter) {
+		if (other.gameObject.GetComponent("User") != null) {
             GameController.instance.coinTaken(this.transform.position);
 			UnityEngine.Object.Destroy(this.gameObject);
 		}

@@ -16,8 +16,7 @@ public class GameTutorial : IGame {
     private bool botMoving;
     private EthLabel labelGui;
 
-    public GameTutorial()
-        : base() {
+    public GameTutorial() {
              GameObject go = GameObject.Find(Constants.PREFIX_OBJECT_NAME + "1");
             user = (User)go.GetComponent("User");
     }

@@ -16,8 +16,7 @@ public class MultiplayerFirstPoints : IMultiplayerMode {
 	private EthLabel[] scoresLabelsGameOver;
 	private EthLabel[] playersLabels;
 
-    public MultiplayerFirstPoints(GameMultiplayer parent)
-        : base() {
+    public MultiplayerFirstPoints(GameMultiplayer parent) {
 		this.parent = parent;
 		this.numUsers = 4;
 		

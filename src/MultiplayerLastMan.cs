@@ -18,8 +18,7 @@ public class MultiplayerLastMan : IMultiplayerMode {
 	
 	private EthTexture[] scoresTextures;  
 
-    public MultiplayerLastMan(GameMultiplayer parent)
-        : base() {
+    public MultiplayerLastMan(GameMultiplayer parent) {
 		this.parent = parent;
 		this.numUsers = 4;
 

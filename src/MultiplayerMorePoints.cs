@@ -19,8 +19,7 @@ public class MultiplayerMorePoints : IMultiplayerMode {
     private EthLabel[] scoresLabelsGameOver;
     private EthLabel[] playersLabels;
 
-    public MultiplayerMorePoints(GameMultiplayer parent)
-        : base() {
+    public MultiplayerMorePoints(GameMultiplayer parent) {
         this.parent = parent;
         this.numUsers = 4;
 
