@@ -102,14 +102,14 @@ public class Blast : MonoBehaviour, IPower {
 		
 		Collider[] hitColliders = Physics.OverlapSphere(center,radius);
 		
-		Character tmp;
+		Character character;
 		foreach(Collider hitCollider in hitColliders){
 			if(hitCollider && hitCollider.rigidbody && hitCollider!= gameObject.collider){
 				hitCollider.rigidbody.velocity = Vector3.zero;
 
-				tmp = hitCollider.gameObject.GetComponent<Character>();
-				tmp.setForceByExplosion(true);
-				tmp.nameLastHit = bot.name;
+				character = hitCollider.gameObject.GetComponent<Character>();
+				character.setForceByExplosion(true);
+				character.nameLastHit = bot.name;
 
 				hitCollider.rigidbody.AddExplosionForce(40000,center,radius,1);
 			}

@@ -336,10 +336,10 @@ public class Bot : Character {
 		coin = (GameObject) UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Coin"));
 
 		// Find the probable y position above or below the ground
-		UnityEngine.Vector3 posFouward = transform.TransformDirection(Vector3.down);
+		UnityEngine.Vector3 down = transform.TransformDirection(Vector3.down);
 
 		// Loop to adjust leave the corn in the closest position
-		while(!Physics.Raycast(posClosestToFence, posFouward, 20f, whatIsGround)) {
+		while(!Physics.Raycast(posClosestToFence, down, 20f, whatIsGround)) {
 
 			// Sum a speed weight
 			speed += UnityEngine.Random.Range(0.5f, 1f);

@@ -237,9 +237,9 @@ public class Character : MonoBehaviour {
 	}
 
 	private void checkIfFall(){
-		Vector3 forward = transform.TransformDirection(Vector3.down);
+		Vector3 down = transform.TransformDirection(Vector3.down);
 		Vector3 offSetPosition = new Vector3(0,1,0);
-		grounded = Physics.Raycast(gameObject.transform.position + offSetPosition, forward, 20, whatIsGround.value);
+		grounded = Physics.Raycast(gameObject.transform.position + offSetPosition, down, 20, whatIsGround.value);
 		if(!grounded){//If raycast doesn't reach the world
 			grounded = Physics.CheckCapsule(gameObject.transform.position,gameObject.transform.position+ new Vector3(0,-2,0), radiusCharacter, whatIsGround.value);
 			if(!grounded || transform.position.y < (GameController.posYUser - 0.1F)){

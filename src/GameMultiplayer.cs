@@ -251,18 +251,18 @@ public class GameMultiplayer : IGame {
 	private Rect getRectUser(int numUser)
 	{
 		int heightPlayer = 320;
-		float midHeight = 30;
-		float mitWidth = 480;
+		float midMargin = 30;
+		float midWidth = 480;
 		switch(numUser)
 		{
 			case 0:
-				return new Rect(mitWidth+midHeight,Character.SCREEN_HEIGHT-heightPlayer,mitWidth,heightPlayer);
+				return new Rect(midWidth+midMargin,Character.SCREEN_HEIGHT-heightPlayer,midWidth,heightPlayer);
 			case 1:
-				return new Rect(0,0,mitWidth-midHeight,heightPlayer);
+				return new Rect(0,0,midWidth-midMargin,heightPlayer);
 			case 2:
-				return new Rect(0,heightPlayer,mitWidth-midHeight,heightPlayer);
+				return new Rect(0,heightPlayer,midWidth-midMargin,heightPlayer);
 			case 3:
-				return new Rect(mitWidth+midHeight,0,mitWidth,heightPlayer);
+				return new Rect(midWidth+midMargin,0,midWidth,heightPlayer);
 			default:
 				return new Rect(0,0,Screen.width,Screen.height);
 		}

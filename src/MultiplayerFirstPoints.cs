@@ -62,8 +62,8 @@ public class MultiplayerFirstPoints : IMultiplayerMode {
 			if (parent.activeUsers[i]) {
 				rect = parent.getRectPlayers()[i];
 				
-				User use = (User) parent.getUserGO(i).GetComponent("User");
-				parent.checkMovementPlayer(use, rect);
+				User user = (User) parent.getUserGO(i).GetComponent("User");
+				parent.checkMovementPlayer(user, rect);
 				
 				if (!GameController.instance.getGameOver()) {
 					this.scoresLabels[i].text = "" + this.scorePlayers[i];

@@ -67,8 +67,8 @@ public class MultiplayerLastMan : IMultiplayerMode {
 			if (parent.activeUsers[i]) {
 				rect = parent.getRectPlayers()[i];
 				
-				User use = (User) parent.getUserGO(i).GetComponent("User");
-				parent.checkMovementPlayer(use, rect);
+				User user = (User) parent.getUserGO(i).GetComponent("User");
+				parent.checkMovementPlayer(user, rect);
 			}
 		}
 	}

@@ -5,13 +5,13 @@ public class Settings : IGui {
 
 	private EthComponentManager gui;
 
-	private EthSlider sliderMusic;
+	private EthSlider sliderEffects;
 
-    private EthSlider sliderEffects;
-
-    private EthProgressBar progresMusic;
+    private EthSlider sliderMusic;
 
     private EthProgressBar progresEffects;
+
+    private EthProgressBar progresMusic;
 
 	
 	public void Start(EthComponentManager gui) {
@@ -22,22 +22,22 @@ public class Settings : IGui {
 		gui.AddLabel("SFX", 143, 132, "w:70,fontColor:1_1_1,fontSize:24,font:Fonts/badankadonk,align:MiddleLeft,decorateColor:0.3_0.3_0.3");
 		gui.AddLabel("MUSIC", 143, 267, "w:70,fontColor:1_1_1,fontSize:24,font:Fonts/badankadonk,align:MiddleLeft,decorateColor:0.3_0.3_0.3");
 
-        float prefrencesMusic = GameData.getInstance().getEffects();
-        float prefrencesEffects = GameData.getInstance().getMusic();
+        float prefrencesEffects = GameData.getInstance().getEffects();
+        float prefrencesMusic = GameData.getInstance().getMusic();
 
-        progresMusic = gui.AddProgressBar("progressMusic", 135, 164, "w:333,h:53,img:Screens/Settings/bar");
-        progresEffects = gui.AddProgressBar("progressEffects", 135, 299, "w:333,h:53,img:Screens/Settings/bar");
-        progresMusic.setValue(prefrencesMusic);
+        progresEffects = gui.AddProgressBar("progressMusic", 135, 164, "w:333,h:53,img:Screens/Settings/bar");
+        progresMusic = gui.AddProgressBar("progressEffects", 135, 299, "w:333,h:53,img:Screens/Settings/bar");
         progresEffects.setValue(prefrencesEffects);
+        progresMusic.setValue(prefrencesMusic);
         
-        sliderMusic = gui.AddSlider("sliMusic", 135, 156, "img:Screens/Settings/barTransparent").setFunction(sliderChange);
-        sliderEffects = gui.AddSlider("sliEffects", 135, 292, "img:Screens/Settings/barTransparent").setFunction(sliderChange);
+        sliderEffects = gui.AddSlider("sliMusic", 135, 156, "img:Screens/Settings/barTransparent").setFunction(sliderChange);
+        sliderMusic = gui.AddSlider("sliEffects", 135, 292, "img:Screens/Settings/barTransparent").setFunction(sliderChange);
    		
    		gui.AddTexture("over1", 121, 157, "img:Screens/Settings/Bar_Medida");
    		gui.AddTexture("over2", 122, 292, "img:Screens/Settings/Bar_Medida");
    		
-        sliderMusic.setValue(prefrencesMusic);
         sliderEffects.setValue(prefrencesEffects);
+        sliderMusic.setValue(prefrencesMusic);
 
         gui.AddButton("Back", 616, 6, "img:Screens/General/Bot_Atras,audioClic:Audio/fx/button")
         	.setFunction(clicBtn);
@@ -46,19 +46,19 @@ public class Settings : IGui {
 	public void sliderChange(string sliderName, float valor) {
         switch (sliderName) {
             case "sliMusic":
-                progresMusic.setValue(valor);
+                progresEffects.setValue(valor);
                 EthAudio.getInstance(null).setEffectsVolume(valor);
                 break;
             case "sliEffects":
-               	progresEffects.setValue(valor);
+               	progresMusic.setValue(valor);
                 EthAudio.getInstance(null).setMusicVolume(valor);
             break;
         }
     }
 
     public void clicBtn(string txt) {
-        GameData.getInstance().setMusic(sliderEffects.getValue());
-        GameData.getInstance().setEffects(sliderMusic.getValue());
+        GameData.getInstance().setMusic(sliderMusic.getValue());
+        GameData.getInstance().setEffects(sliderEffects.getValue());
         Util.gotoInteface(null, new Main(), gui, "TopDown");
     }
     
